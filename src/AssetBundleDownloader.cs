@@ -127,6 +127,7 @@ public class AssetBundleDownloader : MonoBehaviour
             }
             if (string.IsNullOrEmpty(www.error) && www.isDone)
             {
+                System.IO.Directory.CreateDirectory(Application.persistentDataPath + "/TD");
                 System.IO.File.Delete(filePath);
                 System.IO.File.WriteAllBytes(filePath, www.bytes);
                 if (!System.IO.File.Exists(filePath))

@@ -263,6 +263,20 @@ public class VRServiceViewer : MonoBehaviour
         }
     }
 
+    void PurchaseProduct(){
+        // The store answers after the purchase ends either way; the list page shows the plan the
+        // server knows once it loads again.
+        Billing.Purchase("premium", (paid) => {
+            _webViewObject.LoadURL(_weburl);
+        });
+    }
+
+    void PurchaseRestore(){
+        Billing.Restore((paid) => {
+            _webViewObject.LoadURL(_weburl);
+        });
+    }
+
     void OnEnable() {
     }
 
