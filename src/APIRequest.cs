@@ -25,22 +25,17 @@ public class APIRequest
 
     public Dictionary<string, object> SetUserUUID()
     {
-        return Request("POST", "user", "uuid=" + Escape(SystemInfo.deviceUniqueIdentifier));
+        return Request("POST", "user", "uuid=" + System.Uri.EscapeDataString(SystemInfo.deviceUniqueIdentifier));
     }
 
     public Dictionary<string, object> GetMovieInfo(string id)
     {
-        return Request("GET", "movie?id=" + Escape(id), null);
+        return Request("GET", "movie?id=" + System.Uri.EscapeDataString(id), null);
     }
 
     public Dictionary<string, object> PlayMovie(string id)
     {
-        return Request("POST", "play", "id=" + Escape(id));
-    }
-
-    private static string Escape(string value)
-    {
-        return System.Uri.EscapeDataString(value ?? "");
+        return Request("POST", "play", "id=" + System.Uri.EscapeDataString(id));
     }
 
     private Dictionary<string, object> Request(string method, string path, string form)

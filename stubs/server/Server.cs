@@ -65,30 +65,27 @@ public class Server
 
     private byte[] Answer(string method, string path, NameValueCollection form, ref int status)
     {
-        lock (_users)
+        if (method == "POST" && path == "/api/user")
         {
-            if (method == "POST" && path == "/api/user")
+            string uuid = form["uuid"] ?? "";
+            int id;
+            if (!_users.TryGetValue(uuid, out id))
             {
-                string uuid = form["uuid"] ?? "";
-                int id;
-                if (!_users.TryGetValue(uuid, out id))
-                {
-                    _users[uuid] = id = _users.Count + 1;
-                }
-                return Json(new JObject { { "id", id }, { "version", LatestVersion } });
+                _users[uuid] = id = _users.Count + 1;
             }
-            if (path == "/api/movie" && _movies[form["id"] ?? ""] != null)
-            {
-                return Json(_movies[form["id"]]);
-            }
-            if (method == "POST" && path == "/api/play")
-            {
-                string id = form["id"] ?? "";
-                int plays;
-                _plays.TryGetValue(id, out plays);
-                _plays[id] = ++plays;
-                return Json(new JObject { { "id", id }, { "plays", plays } });
-            }
+            return Json(new JObject { { "id", id }, { "version", LatestVersion } });
+        }
+        if (path == "/api/movie" && _movies[form["id"] ?? ""] != null)
+        {
+            return Json(_movies[form["id"]]);
+        }
+        if (method == "POST" && path == "/api/play")
+        {
+            string id = form["id"] ?? "";
+            int plays;
+            _plays.TryGetValue(id, out plays);
+            _plays[id] = ++plays;
+            return Json(new JObject { { "id", id }, { "plays", plays } });
         }
         string file = Path.Combine(Root, "files") + path;
         if (!path.StartsWith("/api/") && File.Exists(file))
