@@ -12,6 +12,11 @@ public class MovieTests
         return App.Video != null && App.Video.GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING;
     }
 
+    private static bool Failed()
+    {
+        return App.Video.GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.ERROR;
+    }
+
     private static bool BackOnTheList()
     {
         return App.WebView.GetVisibility() && GameObject.Find("Canvas").GetComponent<CanvasGroup>().alpha == 1f;
@@ -72,7 +77,7 @@ public class MovieTests
         Assert.Contains("動画取得に失敗しました。\nお手数ですが最初からやり直してください。\n (Input string was not in a correct format.)", app.Show());
         app.Run("click ＯＫ");
         app.Run("page unity://movie/3");
-        app.Frames(0.5f);
+        app.Until(Failed);
         string screen = app.Show();
         Assert.DoesNotContain("動画取得に失敗しました", screen);
         Assert.Contains("再生エラーが発生しました", screen);
@@ -146,7 +151,7 @@ public class MovieTests
         app.Run("click ＯＫ");
         Assert.True(BackOnTheList());
         app.Run("page unity://movie/7");
-        app.Frames(0.5f);
+        app.Until(Failed);
         Assert.Contains("再生エラーが発生しました。", app.Show());
         app.Run("click ＯＫ");
         Assert.True(BackOnTheList());

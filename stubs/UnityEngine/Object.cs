@@ -229,6 +229,7 @@ namespace UnityEngine
         {
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
+            WWW.TakeFinished();
             MonoBehaviour[] live = Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.enabled).ToArray();
             foreach (MonoBehaviour b in live.Where(b => !b._started))
             {

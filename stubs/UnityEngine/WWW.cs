@@ -1,6 +1,8 @@
 // Stand-in for Unity's WWW (the engine is not to be had here): a real HTTP download through
-// System.Net on a worker thread, so http_proxy applies; a coroutine that yields it resumes when done.
+// System.Net on a worker thread, so http_proxy applies. As in Unity, a finished download is taken in
+// at the next frame; a coroutine that yields it resumes then.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Threading;
@@ -9,12 +11,24 @@ namespace UnityEngine
 {
     public class WWW : IDisposable
     {
-        private volatile bool _isDone;
+        private static readonly List<WWW> _loading = new List<WWW>();
+        private volatile bool _fetched;
+        private bool _isDone;
 
         public WWW(string url)
         {
             this.url = url;
+            _loading.Add(this);
             ThreadPool.QueueUserWorkItem(_ => Fetch());
+        }
+
+        internal static void TakeFinished()
+        {
+            foreach (WWW www in _loading.FindAll(w => w._fetched))
+            {
+                www._isDone = true;
+                _loading.Remove(www);
+            }
         }
 
         public string url { get; private set; }
@@ -47,7 +61,7 @@ namespace UnityEngine
             {
                 error = e.Message;
             }
-            _isDone = true;
+            _fetched = true;
         }
 
         public void Dispose() { }
