@@ -45,6 +45,11 @@ public class App
     public static WebViewObject WebView { get { return GameObject.Find("WebViewObject").GetComponent<WebViewObject>(); } }
     public static MediaPlayerCtrl Video { get { return GameObject.Find("Sphere").GetComponent<MediaPlayerCtrl>(); } }
 
+    public static bool Playing()
+    {
+        return Video != null && Video.GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING;
+    }
+
     public static string TextOf(string name)
     {
         return GameObject.Find(name).GetComponent<Text>().text;

@@ -79,7 +79,7 @@ public class ListPageTests
         app.Run("page unity://getVolume/x");
         Assert.Contains("evaluteMute('True')", app.Output);
         app.Run("page unity://movie/1");
-        app.Until(() => App.Video.GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING);
+        app.Until(App.Playing);
         Assert.Equal(0f, App.Video.GetVolume());
     }
 

@@ -7,11 +7,6 @@ using Object = UnityEngine.Object;
 // Jobs 5-9: movies of each play type, the playlist, the controls, Cardboard mode and the errors.
 public class MovieTests
 {
-    private static bool Playing()
-    {
-        return App.Video != null && App.Video.GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING;
-    }
-
     private static bool Failed()
     {
         return App.Video.GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.ERROR;
@@ -24,7 +19,7 @@ public class MovieTests
 
     private static StereoPacking Packing()
     {
-        return ((MediaPlayer)GameObject.Find("VideoViewer").GetComponent<MediaPlayer>()).m_StereoPacking;
+        return GameObject.Find("VideoViewer").GetComponent<MediaPlayer>().m_StereoPacking;
     }
 
     [Fact]
@@ -35,7 +30,7 @@ public class MovieTests
         Assert.Single(Object.FindObjectsOfType<ActivityIndicator>());
         Assert.Equal("朝の海", App.TextOf("TitleText"));
         Assert.Equal(StereoPacking.None, Packing());
-        app.Until(Playing);
+        app.Until(App.Playing);
         app.Frames(0.2f);
         Assert.Empty(Object.FindObjectsOfType<ActivityIndicator>());
         app.Frames(3f);
@@ -52,11 +47,11 @@ public class MovieTests
         App app = new App();
         app.Run("page unity://movie/2");
         Assert.Equal(StereoPacking.TopBottom, Packing());
-        app.Until(Playing);
+        app.Until(App.Playing);
         app.Run("key escape");
 
         app.Run("page unity://movie/5");
-        app.Until(Playing);
+        app.Until(App.Playing);
         app.Frames(3f);
         Assert.True(App.Video.GetSeekPosition() > 2000);
         Assert.Equal("0:00/0:00", App.TextOf("DurationText"));
@@ -99,12 +94,12 @@ public class MovieTests
     {
         App app = new App();
         app.Run("page unity://movie/1");
-        app.Until(Playing);
+        app.Until(App.Playing);
         app.Run("click PauseButton");
         Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.PAUSED, App.Video.GetCurrentState());
         Assert.Null(GameObject.Find("PauseButton"));
         app.Run("click PlayButton");
-        Assert.True(Playing());
+        Assert.True(App.Playing());
         app.Run("seek 20000");
         Assert.InRange(App.Video.GetSeekPosition(), 20000, 20100);
 
@@ -129,7 +124,7 @@ public class MovieTests
     {
         App app = new App();
         app.Run("page unity://movie/1");
-        app.Until(Playing);
+        app.Until(App.Playing);
         app.Frames(0.5f);
         app.Run("click PanelCardboardButton");
         app.Frames(1f);
