@@ -102,7 +102,7 @@ public class AssetBundleDownloader : MonoBehaviour
     /// <returns>コルーチン</returns>
     public IEnumerator DownloadTrainDataAsset(string bundleName)
     {
-        string url = SourceURL + "/" + bundleName + "?time=" + DateTime.Now.GetHashCode();
+        string url = SourceURL + bundleName + "?time=" + DateTime.Now.GetHashCode();
 
         string filePath = Application.persistentDataPath + "/TD/" + bundleName + ".dat";
         DownloadStatusChange(LoadStatus.Downloading);
@@ -114,7 +114,7 @@ public class AssetBundleDownloader : MonoBehaviour
                 yield return 0;
                 if (www.progress == 0f)
                 {
-                    if (Time.realtimeSinceStartup - startTime > 5000f)
+                    if (Time.realtimeSinceStartup - startTime > 5f)
                     {
                         DownloadStatusChange(LoadStatus.Faile);
                         break;

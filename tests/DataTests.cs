@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -23,6 +26,17 @@ public class DataTests
         app.Until(() => app.Output.Contains("download nothing: Faile"));
         app.Frames(0.2f);
         Assert.Contains("Exception: WWW download had an error:", app.Output);
+
+        // A host that takes the request and never answers: the download gives up after a few seconds.
+        TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+        silent.Start();
+        IWebProxy proxy = WebRequest.DefaultWebProxy;
+        WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port);
+        app.Run("download stalled");
+        SpinWait.SpinUntil(silent.Pending, 5000);
+        WebRequest.DefaultWebProxy = proxy;
+        app.Until(() => app.Output.Contains("download stalled: Faile"));
+        silent.Stop();
     }
 
     [Fact]
