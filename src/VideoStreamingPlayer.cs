@@ -608,6 +608,7 @@ public class VideoStreamingPlayer : MonoBehaviour
 
             });
             alert.Show();
+            return;
         }
 
         _player.m_strFileName = fname;
