@@ -353,6 +353,12 @@ public class VideoStreamingPlayer : MonoBehaviour
         _pauseButton.SetActive(true);
         _playButton.SetActive(false);
 
+        if (_indicator)
+        {
+            _indicator.GetComponent<ActivityIndicator>().Hide();
+            _indicator = null;
+        }
+
         DestroyObject(_player);
     }
 

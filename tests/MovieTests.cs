@@ -117,6 +117,10 @@ public class MovieTests
         app.Run("page unity://movie/1");
         app.Run("key escape");
         Assert.True(BackOnTheList());
+        app.Run("page unity://movie/1");
+        app.Until(App.Playing);
+        app.Frames(0.2f);
+        Assert.Empty(Object.FindObjectsOfType<ActivityIndicator>());
     }
 
     [Fact]
