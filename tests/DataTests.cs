@@ -6,7 +6,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Jobs 10-11: the asset download and the data table.
+// The asset download and the data table.
 public class DataTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1-4: the start-up check, the list page bridge, the volume and the premium plan.
+// The start-up check, the list page bridge, the volume and the premium plan.
 public class ListPageTests
 {
     [Fact]

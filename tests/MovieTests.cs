@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Jobs 5-9: movies of each play type, the playlist, the controls, Cardboard mode and the errors.
+// Movies of each play type, the playlist, the controls, Cardboard mode and the errors.
 public class MovieTests
 {
     private static bool Failed()
