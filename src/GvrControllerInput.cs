@@ -12,7 +12,7 @@ public enum GvrConnectionState {
 public enum GvrErrorType {
   None = 0,
   ControllerCreateFailed = 2,
-  NoFrameAavilable = 3,
+  NoFrameAvailable = 3,
   /// <summary>
   /// These codes are not contiguous, so compare them by value and not by order.
   /// </summary>
